@@ -1,0 +1,4 @@
+/// <summary>A full-screen background texture.</summary>
+public class UITextureBackground : UITexture
+{
+}
