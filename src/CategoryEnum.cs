@@ -1,0 +1,7 @@
+public enum CategoryEnum
+{
+	Loading,
+	Opening,
+	Common,
+	Battle
+}
