@@ -8,14 +8,16 @@ public enum LanguageCode
 	zht
 }
 
-/// <summary>The device's settings and saved values, kept in PlayerPrefs.</summary>
+/// <summary>
+/// The device's own settings, kept in PlayerPrefs.
+/// </summary>
 public class DeviceInfo
 {
 	public static readonly DeviceInfo Instance = new DeviceInfo();
 
-	public bool CanPlayBgm { get { return PlayerPrefs.GetInt("CanPlayBgm", 1) != 0; } }
-	public bool CanPlaySe { get { return PlayerPrefs.GetInt("CanPlaySe", 1) != 0; } }
-	public bool CanPlayVoice { get { return PlayerPrefs.GetInt("CanPlayVoice", 1) != 0; } }
+	public bool CanPlayBgm { get { return Flag("CanPlayBgm"); } }
+	public bool CanPlaySe { get { return Flag("CanPlaySe"); } }
+	public bool CanPlayVoice { get { return Flag("CanPlayVoice"); } }
 
 	public LanguageCode LanguageCode
 	{
@@ -37,5 +39,11 @@ public class DeviceInfo
 			long id;
 			return long.TryParse(PlayerPrefs.GetString("PersonId"), out id) ? id : 0;
 		}
+	}
+
+	/// <summary>A switch saved as 1 or 0; on until set.</summary>
+	private static bool Flag(string key)
+	{
+		return PlayerPrefs.GetInt(key, 1) != 0;
 	}
 }

@@ -22,6 +22,8 @@ public class Model
 
 	public GameServer.Server Server { get; private set; }
 
+	private List<string> soundBankNames;
+
 	public void InitConnection()
 	{
 		this.Server = new GameServer.Server();
@@ -38,6 +40,24 @@ public class Model
 				callback();
 			}
 		});
+	}
+
+	/// <summary>
+	/// The sound banks to load (Jackpot.Wwise.Sound.BankListResoponseDelegate): the cached .bnk
+	/// bundles, listed once until ResetSoundBankNameCache.
+	/// </summary>
+	public IEnumerable<string> GetSoundBankNames()
+	{
+		if (this.soundBankNames == null)
+		{
+			this.soundBankNames = Directory.Exists(Caching.cachePath) ? Directory.GetFiles(Caching.cachePath, "*.bnk").Select(Path.GetFileName).OrderBy(n => n).ToList() : new List<string>();
+		}
+		return this.soundBankNames;
+	}
+
+	public void ResetSoundBankNameCache()
+	{
+		this.soundBankNames = null;
 	}
 }
 
