@@ -1,0 +1,50 @@
+// Stand-in for the iTween tween library: ScaleTo only, advanced by the engine's frames.
+using System.Collections;
+using UnityEngine;
+
+public class iTween : MonoBehaviour
+{
+	public enum EaseType
+	{
+		linear,
+		easeInQuad,
+		easeOutQuad,
+	}
+
+	private Hashtable args;
+	private Vector3 from;
+	private float start;
+
+	/// <summary>Scales target to "scale" over "time" seconds after "delay" with "easetype", then sends "oncomplete" to "oncompletetarget".</summary>
+	public static void ScaleTo(GameObject target, Hashtable args)
+	{
+		var tween = target.AddComponent<iTween>();
+		tween.args = args;
+		tween.from = target.transform.localScale;
+		tween.start = Time.time + (float)args["delay"];
+	}
+
+	void Update()
+	{
+		float time = (float)args["time"];
+		float t = time > 0f ? (Time.time - start) / time : 1f;
+		if (t < 0f)
+		{
+			return;
+		}
+		t = Mathf.Clamp01(t);
+		var type = (EaseType)args["easetype"];
+		float eased = type == EaseType.easeInQuad ? t * t : type == EaseType.easeOutQuad ? t * (2f - t) : t;
+		transform.localScale = from + ((Vector3)args["scale"] - from) * eased;
+		if (t < 1f)
+		{
+			return;
+		}
+		Destroy(this);
+		var onComplete = args["oncomplete"] as string;
+		if (onComplete != null)
+		{
+			((GameObject)args["oncompletetarget"]).SendMessage(onComplete);
+		}
+	}
+}
