@@ -1,4 +1,5 @@
 using System;
+using Sisters.DataModelImplements;
 using UnityEngine;
 
 public class TutorialModel
@@ -21,5 +22,14 @@ public class TutorialModel
 			return Enum.TryParse(PlayerPrefs.GetString("TutorialProgress"), out progress) ? progress : ProgressEnum.None;
 		}
 		set { PlayerPrefs.SetString("TutorialProgress", value.ToString()); }
+	}
+
+	/// <summary>Brings the saved progress up to the logged-in player's: Complete once the player has cleared the tutorial.</summary>
+	public void UpdateProgress()
+	{
+		if (G.playerService.IsTutorialClear)
+		{
+			this.Progress = ProgressEnum.Complete;
+		}
 	}
 }

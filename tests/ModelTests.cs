@@ -2,7 +2,9 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using Daughters;
 using DataModel;
+using Sisters.DataModelImplements;
 using UnityEngine;
 using Xunit;
 
@@ -62,5 +64,62 @@ public class ModelTests
 		Assert.Equal(finalText, result.FinalText);
 		Assert.Equal(status, result.Status);
 		Assert.Equal(ngWords, result.IncludedNgWord);
+	}
+
+	[Theory]
+	[InlineData("aaaa\nbb\ncc", 7, "aaaa\nbb|cc")]
+	[InlineData("abcdefgh\nxy\nz", 5, "abcdefgh|xy\nz")]
+	[InlineData("a\nb", 10, "a\nb")]
+	public void LongTextIsChunkedAtTheSeparator(string text, int size, string chunks)
+	{
+		Assert.Equal(chunks.Split('|'), DMUtility.SplitLongTextIntoChunks(text, size, '\n'));
+	}
+
+	[Fact]
+	public void MasterDataIsFetchedOnlyWhenTheVersionDiffersOrTheFileIsMissing()
+	{
+		Start();
+		var old = new DateTime(2000, 1, 1, 0, 0, 0, DateTimeKind.Utc);
+		Func<bool> fetched = () =>
+		{
+			if (File.Exists(LoadDB.FilePath))
+			{
+				File.SetLastWriteTimeUtc(LoadDB.FilePath, old);
+			}
+			int calls = 0;
+			Model.Instance.PrepareMasterData(() => calls++);
+			Assert.Equal(1, calls);
+			Assert.Equal(Model.Instance.Server.MasterVersion, DeviceInfo.Instance.MasterVersion);
+			return File.GetLastWriteTimeUtc(LoadDB.FilePath) != old;
+		};
+		Assert.True(fetched());
+		Assert.False(fetched());
+		DeviceInfo.Instance.MasterVersion = -1;
+		Assert.True(fetched());
+		File.Delete(LoadDB.FilePath);
+		Assert.True(fetched());
+		Assert.Equal(new[] { "Greece", "Egypt", "Rome", "China" }, Model.Instance.PreDataModel.GetInitCivilizationList(true).Select(c => c.CivilizationMaster.Name));
+	}
+
+	[Theory]
+	[InlineData(1001, "Egypt", 100, true, false, false)]
+	[InlineData(1002, "Rome", 120, false, true, true)]
+	public void LoginFillsThePlayerServices(int personId, string civilization, int points, bool linked, bool restore, bool ageTwoUnlocked)
+	{
+		Start();
+		PlayerPrefs.SetString("PersonId", personId.ToString());
+		Model.Instance.PrepareMasterData(() => { });
+		bool loggedIn = false;
+		bool? interrupted = null;
+		Model.Instance.Login(() => loggedIn = true, true);
+		Model.Instance.D.BattleService.CallRestoreBattle(r => interrupted = r);
+		Model.Instance.D.City.TechnologyTree.AutoUnlockTechnoloiesByAge();
+		Assert.True(loggedIn);
+		Assert.Equal(civilization, G.playerCivilization.CurrentCivilization.CivilizationMaster.Name);
+		Assert.Equal(points, G.technologyTree.CivilizationPoint);
+		Assert.True(G.technologyTree.IsUnlockedTechnology(1) && G.technologyTree.IsUnlockedTechnology(2));
+		Assert.Equal(ageTwoUnlocked, G.technologyTree.IsUnlockedTechnology(3));
+		Assert.Equal(linked, Model.Instance.D.DataLinkService.IsPersonDataLinked(DataLinkServiceType.google_play));
+		Assert.Equal(restore, interrupted);
 	}
 }
