@@ -19,7 +19,6 @@ namespace GameServer
 	public class Person
 	{
 		public long PersonId { get; set; }
-		public string Name { get; set; }
 		public int CivilizationId { get; set; }
 		public int Age { get; set; }
 		public int MaxAge { get; set; }
@@ -46,11 +45,11 @@ namespace GameServer
 			this.Bundles = Rows("bundles.txt").Select(r => new Bundle { Name = r[0], Size = long.Parse(r[1]), BeforeStory = r[2] == "yes" }).ToList();
 			this.persons = Rows("persons.txt").Select(r => new Person
 			{
-				PersonId = long.Parse(r[0]), Name = r[1], CivilizationId = int.Parse(r[2]), Age = int.Parse(r[3]), MaxAge = int.Parse(r[4]),
-				CivilizationPoint = int.Parse(r[5]), ConsumedCivilizationPoint = int.Parse(r[6]), IsTutorialClear = r[7] == "1",
-				UnlockedTechnologies = Items(r[8]).Select(int.Parse).ToList(),
-				ClearedCampaigns = Items(r[9]).Select(c => c.Split(':')).ToDictionary(c => int.Parse(c[0]), c => int.Parse(c[1])),
-				TechnologyTutorialProgress = r[10], LinkedServices = Items(r[11]).ToList(), InterruptedBattle = r[12] == "1"
+				PersonId = long.Parse(r[0]), CivilizationId = int.Parse(r[1]), Age = int.Parse(r[2]), MaxAge = int.Parse(r[3]),
+				CivilizationPoint = int.Parse(r[4]), ConsumedCivilizationPoint = int.Parse(r[5]), IsTutorialClear = r[6] == "1",
+				UnlockedTechnologies = Items(r[7]).Select(int.Parse).ToList(),
+				ClearedCampaigns = Items(r[8]).Select(c => c.Split(':')).ToDictionary(c => int.Parse(c[0]), c => int.Parse(c[1])),
+				TechnologyTutorialProgress = r[9], LinkedServices = Items(r[10]).ToList(), InterruptedBattle = r[11] == "1"
 			}).ToList();
 		}
 
