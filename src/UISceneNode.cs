@@ -11,14 +11,6 @@ public enum UISceneAttributes
 	ButtonBack = 8
 }
 
-public enum CategoryEnum
-{
-	Loading,
-	Opening,
-	Common,
-	Battle
-}
-
 /// <summary>How a screen comes in; the picture is the renderer's part.</summary>
 public class Transition
 {

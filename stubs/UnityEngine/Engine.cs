@@ -99,6 +99,7 @@ namespace UnityEngine
 	public sealed class Coroutine
 	{
 		internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		internal int stepFrame = Time.frameCount;
 
 		public bool IsDone { get { return stack.Count == 0; } }
 	}
@@ -142,6 +143,11 @@ namespace UnityEngine
 				{
 					return;
 				}
+				if (co.stepFrame == Time.frameCount)
+				{
+					continue;
+				}
+				co.stepFrame = Time.frameCount;
 				Step(co);
 			}
 			coroutines.RemoveAll(c => c.IsDone);
