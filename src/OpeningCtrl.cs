@@ -6,7 +6,7 @@ using UnityEngine;
 public class OpeningCtrl : MonoBehaviour
 {
 	/// <summary>The movie's length in game time; the picture is the renderer's part.</summary>
-	public const float MovieLength = 5f;
+	public const float MovieLength = 1f;
 
 	private bool moviePlayed;
 

@@ -1,4 +1,5 @@
 using System;
+using Daughters;
 using UnityEngine;
 
 /// <summary>A dialog with a message and one or two buttons; a button closes it and calls back with its index (first 0).</summary>
@@ -8,6 +9,11 @@ public class UICommonDialog : UISceneNode
 	{
 		Positive,
 		Negative
+	}
+
+	public enum ButtonType
+	{
+		Positive
 	}
 
 	[SerializeField] private UILabel message = null;
@@ -29,6 +35,11 @@ public class UICommonDialog : UISceneNode
 	public static void Show(string text, ButtonStyle style0, string label0, ButtonStyle style1, string label1, Action<int> callback, bool disableBackKey = false)
 	{
 		Open(text, label0, label1, callback, disableBackKey);
+	}
+
+	public static void Show(string text, ButtonType type, Action<int> callback, bool disableBackKey = false)
+	{
+		Open(text, DMUtility.GetDicMappedString("COMMON_OK"), null, callback, disableBackKey);
 	}
 
 	private static void Open(string text, string label0, string label1, Action<int> callback, bool disableBackKey)

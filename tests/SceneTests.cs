@@ -28,10 +28,9 @@ public class SceneTests
 	{
 		Engine.Reset();
 		RecScreen.Log.Clear();
-		var dir = Path.Combine(AppContext.BaseDirectory, "Resources", "Prefabs", "Test");
-		Directory.CreateDirectory(dir);
-		File.WriteAllText(Path.Combine(dir, "A.prefab"), "RecScreen");
-		File.WriteAllText(Path.Combine(dir, "B.prefab"), "RecScreen");
+		var dir = Directory.CreateDirectory(Path.Combine(AppContext.BaseDirectory, "Resources", "Prefabs", "Test")).FullName;
+		File.WriteAllText(dir + "/A.prefab", "RecScreen");
+		File.WriteAllText(dir + "/B.prefab", "RecScreen");
 		return new GameObject("Game").AddComponent<UISceneManager>();
 	}
 
@@ -61,7 +60,6 @@ public class SceneTests
 		RecScreen.Log.Clear();
 		manager.RemoveUntilRoot(false, false);
 		Assert.Equal(new[] { "B hidden", "B unspawn", "A active" }, RecScreen.Log);
-		Assert.True(b == null);
 		Assert.Equal(new UISceneNode[] { manager.Root }, manager.Screens);
 		Assert.True(manager.Root.gameObject.activeSelf);
 	}

@@ -80,6 +80,12 @@ public class Go : MonoBehaviour
 	{
 		foreach (var tween in tweens.ToArray())
 		{
+			// A tween ends with its target.
+			if (tween.target is UnityEngine.Object && (UnityEngine.Object)tween.target == null)
+			{
+				tweens.Remove(tween);
+				continue;
+			}
 			tween.totalElapsedTime = Mathf.Min(tween.totalElapsedTime + Time.deltaTime, tween.duration);
 			if (tween.config.updated != null)
 			{

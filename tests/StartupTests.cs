@@ -1,0 +1,137 @@
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using Xunit;
+
+public class StartupTests
+{
+	private static UISceneManager Manager { get { return UISceneManager.Instance; } }
+	private static UISceneNode Top { get { return Manager.Top; } }
+
+	private static void Boot(string prefs = "", params string[] cached)
+	{
+		Engine.Reset();
+		var dir = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid());
+		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
+		ResourceManager.FormatFilesystem();
+		Directory.CreateDirectory(Caching.cachePath);
+		Array.ForEach(cached, b => File.WriteAllText(Path.Combine(Caching.cachePath, b), ""));
+		File.WriteAllText(Path.Combine(dir, "prefs.txt"), prefs);
+		new GameObject("Game").AddComponent<Game>();
+		Engine.Run(3f);
+	}
+
+	private static void Click(string method, params object[] args)
+	{
+		Top.GetType().GetMethod(method).Invoke(Top, args);
+		Engine.Run(1f);
+	}
+
+	private static string Label(UISceneNode screen, string name)
+	{
+		return screen.GetComponentsInChildren<UILabel>(true).First(l => l.name == name).text;
+	}
+
+	private static void Download()
+	{
+		var title = (Title)Top;
+		title.OnClickScreen();
+		title.OnClickScreen(); // a second tap while the first runs does nothing
+		Engine.Run(1f);
+		Assert.Equal(new[] { "OpeningTop", "Title", "UICommonDialog" }, Manager.Screens.Select(s => s.Name));
+		Click("OnClickButton", 0);
+		Engine.Run(5f);
+		Assert.IsType<LoadingStoryScreen>(Manager.Screens[2]);
+		Click("OnClickButton", 0);
+	}
+
+	[Fact]
+	public void NewPlayerDownloadsAgreesToTermsAndEntersBattle()
+	{
+		Boot();
+		Assert.Equal("Title", Top.Name);
+		Download();
+		Assert.IsType<TermsCtrl>(Top);
+		Assert.True(Top.GetComponentsInChildren<UILabel>().Length > 1);
+		Click("OnAgreeClicked");
+		Assert.Equal(SceneName.Battle, Game.Instance.Scene);
+		Assert.Equal(TutorialModel.ProgressEnum.BattleTutorial, Model.Instance.TutorialModel.Progress);
+	}
+
+	[Theory]
+	[InlineData(1001, SceneName.Home)]
+	[InlineData(1002, SceneName.Opening)]
+	public void SavedPersonLogsInToHomeOrTheRestartDialog(int person, SceneName scene)
+	{
+		Boot("PersonId=" + person);
+		Download();
+		Assert.Equal(scene, Game.Instance.Scene);
+		Assert.Equal(scene == SceneName.Home ? 0 : 2, Manager.Screens.Count);
+	}
+
+	[Fact]
+	public void CacheClearAsksThenClearsAndReboots()
+	{
+		Boot("MasterVersion=1", "ui-common.unity3d");
+		Click("OnClickCacheClear");
+		Click("OnClickButton", 0);
+		Assert.True(Directory.Exists(Caching.cachePath));
+		Click("OnClickCacheClear");
+		Click("OnClickButton", 1);
+		Assert.False(Directory.Exists(Caching.cachePath));
+		Assert.Equal(-1, DeviceInfo.Instance.MasterVersion);
+		var game = Game.Instance;
+		Click("OnClickButton", 0);
+		Assert.NotSame(game, Game.Instance);
+		Assert.Equal("Joga", Top.Name);
+	}
+
+	[Fact]
+	public void NameEntryChecksTheNameAndOpensCivilizationSelection()
+	{
+		Boot("TutorialProgress=BattleTutorialEnd", "ui-background.unity3d");
+		var input = Top.GetComponentInChildren<UIInputAOE>();
+		var confirm = Top.GetComponentInChildren<UIButtonAOE>();
+		Click("OnDeselectInputText");
+		Assert.False(confirm.isEnabled);
+		input.value = "Hammurabi";
+		Click("OnDeselectInputText");
+		input.value = "an idiot";
+		Click("OnDeselectInputText");
+		Click("OnClickButton", 0);
+		Assert.Equal("Hammurabi", input.value);
+		input.value = "Nebuchadnezzar the Great";
+		Click("OnDeselectInputText");
+		Assert.IsType<UICommonDialog>(Top);
+		Click("OnClickButton", 0);
+		Click("OnConfirmClicked");
+		Assert.Equal("Nebuchadnezz", Model.Instance.PreDataModel.Name);
+		Assert.IsType<CivilizationSelectScreen>(Top);
+	}
+
+	[Fact]
+	public void StoryScreenWrapsItsPagesAndRebootsOnAMissingFile()
+	{
+		Boot("", "ui-background.unity3d");
+		Model.Instance.PrepareMasterData(() => { });
+		var civs = Model.Instance.PreDataModel.GetInitCivilizationList(true);
+		LoadingStoryScreen.Show(new string[0], null);
+		Engine.Run(2f);
+		var story = (LoadingStoryScreen)Manager.Screens[2];
+		Assert.Equal(civs[0].CivilizationMaster.Name, Label(story, "civiName"));
+		story.OnLeftSliderClick();
+		Engine.Run(2f);
+		Assert.Equal(civs.Last().CivilizationMaster.Name, Label(story, "civiName"));
+		story.OnRightSliderClick();
+		Engine.Run(2f);
+		Assert.Equal(civs[0].CivilizationMaster.Name, Label(story, "civiName"));
+
+		var game = Game.Instance;
+		LoadingStoryScreen.Show(new[] { "missing.unity3d" }, null);
+		Engine.Run(3f);
+		Assert.Equal(Daughters.DMUtility.GetDicMappedString("UI_ERROR_DIALOG_DATA_DOWNLOAD_DES"), Label(Top, "message"));
+		Click("OnClickButton", 0);
+		Assert.NotSame(game, Game.Instance);
+	}
+}
