@@ -109,6 +109,7 @@ public class ModelServices
 	public readonly DataLinkService DataLinkService = new DataLinkService();
 	public readonly BattleService BattleService = new BattleService();
 	public readonly Constant Constant = new Constant();
+	public readonly SnsPostService SnsPostService = new SnsPostService();
 
 	public City City { get { return G.city; } }
 }
