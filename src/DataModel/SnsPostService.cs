@@ -1,5 +1,6 @@
 using System;
 using Daughters;
+using UnityEngine;
 
 namespace DataModel
 {
@@ -12,8 +13,8 @@ namespace DataModel
 
 	public class SnsPostService
 	{
-		/// <summary>Set once the player has been asked to post.</summary>
-		public bool IsPrompted { get; private set; }
+		/// <summary>Kept on the device once the player has been asked to post.</summary>
+		public bool IsPrompted { get { return PlayerPrefs.GetInt("SnsPostPrompted") == 1; } }
 
 		public string GetDefaultText()
 		{
@@ -32,7 +33,7 @@ namespace DataModel
 
 		public void DidPromptPosting()
 		{
-			this.IsPrompted = true;
+			PlayerPrefs.SetInt("SnsPostPrompted", 1);
 		}
 	}
 }
