@@ -117,24 +117,6 @@ namespace UnityEngine
 			return co;
 		}
 
-		public void StopCoroutine(Coroutine co)
-		{
-			if (co != null)
-			{
-				co.stack.Clear();
-				coroutines.Remove(co);
-			}
-		}
-
-		public void StopAllCoroutines()
-		{
-			foreach (var co in coroutines)
-			{
-				co.stack.Clear();
-			}
-			coroutines.Clear();
-		}
-
 		internal void StepCoroutines()
 		{
 			foreach (var co in coroutines.ToArray())

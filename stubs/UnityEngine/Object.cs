@@ -168,18 +168,6 @@ namespace UnityEngine
 			return default(T);
 		}
 
-		public Component GetComponent(Type type)
-		{
-			foreach (var c in components)
-			{
-				if (type.IsInstanceOfType(c))
-				{
-					return c;
-				}
-			}
-			return null;
-		}
-
 		public T[] GetComponents<T>()
 		{
 			var list = new List<T>();
@@ -397,13 +385,6 @@ namespace UnityEngine
 		{
 			get { return parentTransform; }
 			set { SetParent(value); }
-		}
-
-		public int childCount { get { return children.Count; } }
-
-		public Transform GetChild(int index)
-		{
-			return children[index];
 		}
 
 		public void SetParent(Transform newParent, bool worldPositionStays = true)

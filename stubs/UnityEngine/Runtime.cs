@@ -15,10 +15,8 @@ namespace UnityEngine
 
 	public static class Debug
 	{
-		public static void Log(object message) { Console.Error.WriteLine(message); }
 		public static void LogWarning(object message) { Console.Error.WriteLine("warning: " + message); }
 		public static void LogError(object message) { Console.Error.WriteLine("error: " + message); }
-		public static void LogException(Exception e) { Console.Error.WriteLine("exception: " + e); }
 	}
 
 	public class UnityException : Exception
@@ -128,7 +126,6 @@ namespace UnityEngine
 		public static void DrawWireSphere(Vector3 center, float radius) { }
 		public static void DrawLine(Vector3 from, Vector3 to) { }
 		public static void DrawIcon(Vector3 center, string name) { }
-		public static void DrawIcon(Vector3 center, string name, bool allowScaling) { }
 	}
 
 	public class Texture : Object
@@ -270,31 +267,8 @@ namespace UnityEngine
 			return int.TryParse(GetString(key, null), out value) ? value : defaultValue;
 		}
 
-		public static float GetFloat(string key, float defaultValue = 0f)
-		{
-			float value;
-			return float.TryParse(GetString(key, null), System.Globalization.NumberStyles.Float, System.Globalization.CultureInfo.InvariantCulture, out value) ? value : defaultValue;
-		}
-
 		public static void SetString(string key, string value) { Set(key, value); }
 		public static void SetInt(string key, int value) { Set(key, value.ToString()); }
-		public static void SetFloat(string key, float value) { Set(key, value.ToString(System.Globalization.CultureInfo.InvariantCulture)); }
-
-		public static void DeleteKey(string key)
-		{
-			var values = Read();
-			values.Remove(key);
-			Write(values);
-		}
-
-		public static void DeleteAll()
-		{
-			File.Delete(FilePath);
-		}
-
-		public static void Save()
-		{
-		}
 	}
 
 	/// <summary>
