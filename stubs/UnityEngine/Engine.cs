@@ -157,15 +157,12 @@ namespace UnityEngine
 					co.stack.Push(nested);
 					continue;
 				}
-				if (top.Current is Coroutine && !((Coroutine)top.Current).IsDone)
+				// Null or anything else waits a frame; a finished coroutine goes straight on.
+				var waited = top.Current as Coroutine;
+				if (waited == null || !waited.IsDone)
 				{
 					return;
 				}
-				if (top.Current is Coroutine)
-				{
-					continue;
-				}
-				return;
 			}
 		}
 	}
