@@ -20,10 +20,11 @@ namespace AppRestart
 {
 	public static class AppRestarter
 	{
-		/// <summary>Tears down sound, the start object and its screens, then runs the start class again.</summary>
+		/// <summary>Tears down sound and its cached bank list, the start object and its screens, then runs the start class again.</summary>
 		public static void Restart()
 		{
 			SoundManager.CleanOnReboot();
+			Model.Instance.ResetSoundBankNameCache();
 			Object.Destroy(Game.Instance.gameObject);
 			new GameObject("Game").AddComponent<Game>();
 		}

@@ -25,6 +25,8 @@ public static class ResourceManager
 	private const int ChunkBytes = 64 * 1024;
 
 	private static readonly Dictionary<string, Object> assets = new Dictionary<string, Object>();
+	/// <summary>Bundles being written into the cache, which a load request waits for.</summary>
+	private static readonly HashSet<string> downloading = new HashSet<string>();
 	private static Runner runner;
 
 	/// <summary>A bundle's download size in bytes (0 when the server does not list it).</summary>
@@ -71,7 +73,7 @@ public static class ResourceManager
 		AddLoadRequest<T>(new[] { name }, priority, lifeTime, onLoaded);
 	}
 
-	/// <summary>Loads each asset on a later frame, once its bundle is cached, and calls back with its name.</summary>
+	/// <summary>Loads each asset on a later frame, fetching its bundle first when it is not cached, and calls back with its name (a bundle that cannot be had leaves the asset null).</summary>
 	public static void AddLoadRequest<T>(IEnumerable<string> names, PriorityEnum priority, LifeTimeEnum lifeTime, Action<Type, string> onLoaded) where T : Object
 	{
 		Run(Load<T>(new List<string>(names), onLoaded));
@@ -81,10 +83,16 @@ public static class ResourceManager
 	{
 		foreach (var name in names)
 		{
-			do
+			yield return null;
+			string bundle = name.Split('|')[0];
+			while (downloading.Contains(bundle))
 			{
 				yield return null;
-			} while (Get<T>(name) == null);
+			}
+			if (!IsCached(bundle))
+			{
+				yield return Download(new List<string> { bundle }, (speed, current, total, done, failed) => { });
+			}
 			onLoaded(typeof(T), name);
 		}
 	}
@@ -115,6 +123,10 @@ public static class ResourceManager
 
 	private static IEnumerator Download(List<string> names, Action<long, long, long, long, long> progress)
 	{
+		if (Model.Instance.Server == null)
+		{
+			Model.Instance.InitConnection();
+		}
 		long total = 0, current = 0, done = 0, failed = 0;
 		foreach (var name in names)
 		{
@@ -133,6 +145,7 @@ public static class ResourceManager
 				report();
 				continue;
 			}
+			downloading.Add(name);
 			var part = CachePath(name) + ".part";
 			File.WriteAllBytes(part, new byte[0]);
 			for (int at = 0; at < bytes.Length; at += ChunkBytes)
@@ -150,6 +163,7 @@ public static class ResourceManager
 				}
 			}
 			File.Move(part, CachePath(name), true);
+			downloading.Remove(name);
 			done++;
 			report();
 		}
@@ -159,11 +173,12 @@ public static class ResourceManager
 		}
 	}
 
-	/// <summary>Empties the cache and drops the loaded assets.</summary>
+	/// <summary>Empties the cache and drops the loaded assets and the downloads under way.</summary>
 	public static void FormatFilesystem()
 	{
 		Caching.CleanCache();
 		assets.Clear();
+		downloading.Clear();
 	}
 
 	private static bool IsCached(string bundle)

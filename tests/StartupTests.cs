@@ -15,6 +15,7 @@ public class StartupTests
 		var dir = Path.Combine(Path.GetTempPath(), "startup-" + Guid.NewGuid());
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", dir);
 		ResourceManager.FormatFilesystem();
+		Model.Instance.ResetSoundBankNameCache();
 		Directory.CreateDirectory(Caching.cachePath);
 		Array.ForEach(cached, b => File.WriteAllText(Path.Combine(Caching.cachePath, b), ""));
 		File.WriteAllText(Path.Combine(dir, "prefs.txt"), prefs);
@@ -71,9 +72,18 @@ public class StartupTests
 	}
 
 	[Fact]
+	public void AFontBundleTheServerLacksStillLetsTheStartGoOn()
+	{
+		Boot();
+		Model.Instance.Server.Bundles.RemoveAll(b => b.Name == "font-localization.unity3d");
+		Download();
+		Assert.IsType<TermsCtrl>(Top);
+	}
+
+	[Fact]
 	public void CacheClearAsksThenClearsAndReboots()
 	{
-		Boot("MasterVersion=1", "ui-common.unity3d");
+		Boot("MasterVersion=1", "ui-common.unity3d", "sound-common.bnk");
 		Click("OnClickCacheClear");
 		Click("OnClickButton", 0);
 		Assert.True(Directory.Exists(Caching.cachePath));
@@ -84,13 +94,14 @@ public class StartupTests
 		var game = Game.Instance;
 		Click("OnClickButton", 0);
 		Assert.NotSame(game, Game.Instance);
+		Assert.Empty(Jackpot.Wwise.Sound.Instance.LoadedBanks);
 		Assert.Equal("Joga", Top.Name);
 	}
 
 	[Fact]
 	public void NameEntryChecksTheNameAndOpensCivilizationSelection()
 	{
-		Boot("TutorialProgress=BattleTutorialEnd", "ui-background.unity3d");
+		Boot("TutorialProgress=BattleTutorialEnd");
 		var input = Top.GetComponentInChildren<UIInputAOE>();
 		var confirm = Top.GetComponentInChildren<UIButtonAOE>();
 		Click("OnDeselectInputText");
