@@ -31,6 +31,13 @@ public class DeviceInfo
 		set { PlayerPrefs.SetInt("MasterVersion", value); }
 	}
 
+	/// <summary>The chosen graphics quality level; the engine's current level until one is chosen.</summary>
+	public int GraphicsQuality
+	{
+		get { return PlayerPrefs.GetInt("GraphicsQuality", QualitySettings.GetQualityLevel()); }
+		set { PlayerPrefs.SetInt("GraphicsQuality", value); }
+	}
+
 	/// <summary>The registered player's id; 0 when none is registered.</summary>
 	public long PersonId
 	{

@@ -9,7 +9,7 @@ public enum SceneName
 	Battle
 }
 
-/// <summary>The start: sets up sound and the scene manager, then loads the Opening scene.</summary>
+/// <summary>The start: applies the graphics quality, sets up sound and the scene manager, then loads the Opening scene.</summary>
 public class Game : MonoBehaviour
 {
 	public static Game Instance { get; private set; }
@@ -27,6 +27,7 @@ public class Game : MonoBehaviour
 		DontDestroyOnLoad(gameObject);
 		Launcher = gameObject.AddComponent<Launcher>();
 		LocalizationFont = new LocalizationFont();
+		QualitySettings.SetQualityLevel(DeviceInfo.Instance.GraphicsQuality);
 		gameObject.AddComponent<UISceneManager>();
 		SoundManager.Initialize(Model.Instance.GetSoundBankNames);
 		ChangeScene(SceneName.Opening);

@@ -102,13 +102,12 @@ public class Title : UISceneNode
                 copyRight.text = DMUtility.GetDicMappedString("START_UP_COPYRIGHT");
                 cacheClear.text = DMUtility.GetDicMappedString("START_UP_CACHE");
 
-                // An emulator only sets the text and then returns, so no dialog is shown for it.
-                // The other two checks show a dialog whose close button quits the app.
+                // An emulator, another attached process or USB debugging each shows a dialog whose
+                // close button quits the app.
                 if (Platform.IsEmulator() || Platform.SubscribeAssetStateLog() || Platform.IsUsbDebuggable()) {
                         string text = string.Empty;
                         if (Platform.IsEmulator()) {
                                 text = DMUtility.GetDicMappedString("ERROR_DIALOG_EMULATOR_ENV");
-                                return;
                         } else if (Platform.SubscribeAssetStateLog()) {
                                 text = DMUtility.GetDicMappedString("ERROR_DIALOG_OTHER_PROCESS_ATTACHED");
                         } else if (Platform.IsUsbDebuggable()) {

@@ -81,6 +81,49 @@ public class StartupTests
 	}
 
 	[Fact]
+	public void AnEmulatorGetsADialogWhoseCloseQuits()
+	{
+		Platform.Emulator = true;
+		try
+		{
+			Boot();
+		}
+		finally
+		{
+			Platform.Emulator = false;
+		}
+		Assert.Equal(Daughters.DMUtility.GetDicMappedString("ERROR_DIALOG_EMULATOR_ENV"), Label(Top, "message"));
+		Click("OnClickButton", 0);
+		Assert.True(Application.isQuitRequested);
+		Application.isQuitRequested = false;
+	}
+
+	[Theory]
+	[InlineData("en", false)]
+	[InlineData("zht", true)]
+	public void TheTitleShowsTheExtraLogoOnlyInTraditionalChinese(string language, bool shown)
+	{
+		Boot("LanguageCode=" + language);
+		Assert.Equal(shown, Top.transform.Find("logoPlus").gameObject.activeSelf);
+	}
+
+	[Fact]
+	public void AChosenGraphicsQualityIsKeptForTheNextStart()
+	{
+		Boot();
+		Click("OnClickGraphicsQualitySetting");
+		Click("OnClickButton", 0);
+		QualitySettings.SetQualityLevel(2); // a new process starts at the engine's level
+		AppRestart.AppRestarter.Restart();
+		Engine.Run(3f);
+		Click("OnClickGraphicsQualitySetting");
+		Assert.Equal("Low (current)", Label(Top, "level0"));
+		Top.OnBackKey();
+		Assert.Equal("Title", Top.Name);
+		Assert.Equal(0, QualitySettings.GetQualityLevel());
+	}
+
+	[Fact]
 	public void CacheClearAsksThenClearsAndReboots()
 	{
 		Boot("MasterVersion=1", "ui-common.unity3d", "sound-common.bnk");

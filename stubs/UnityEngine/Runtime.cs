@@ -1,4 +1,4 @@
-// Stand-in for the engine's runtime services (UnityEngine): time, screen, application, camera, debug, saved values, prefabs.
+// Stand-in for the engine's runtime services (UnityEngine): time, screen, quality levels, application, camera, debug, saved values, prefabs.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -50,6 +50,16 @@ namespace UnityEngine
 		public static int width { get { return 640; } }
 		public static int height { get { return 1136; } }
 		public static int sleepTimeout { get; set; } = SleepTimeout.SystemSetting;
+	}
+
+	/// <summary>The quality levels of a usual mobile project; what a level draws is the renderer's part.</summary>
+	public static class QualitySettings
+	{
+		public static readonly string[] names = { "Low", "Medium", "High" };
+		private static int level = 1;
+
+		public static int GetQualityLevel() { return level; }
+		public static void SetQualityLevel(int index) { level = index; }
 	}
 
 	public static class Application
@@ -272,7 +282,8 @@ namespace UnityEngine
 	}
 
 	/// <summary>
-	/// Prefabs: a text file Resources/&lt;path&gt;.prefab naming the root's components, one type a line.
+	/// Prefabs: a text file Resources/&lt;path&gt;.prefab naming the root's components, one type a line;
+	/// a line "-name" makes the wired child of that name start inactive.
 	/// Loading creates the object, adds them, and gives each null [SerializeField] field of a
 	/// GameObject or component type a new child object named after the field.
 	/// </summary>
@@ -292,20 +303,25 @@ namespace UnityEngine
 			}
 			var go = new GameObject(Path.GetFileName(path));
 			var added = new List<Component>();
+			var inactive = new HashSet<string>();
 			Engine.loading = true;
 			try
 			{
 				foreach (var line in File.ReadAllLines(file))
 				{
 					var typeName = line.Trim();
-					if (typeName.Length > 0)
+					if (typeName.StartsWith("-"))
+					{
+						inactive.Add(typeName.Substring(1));
+					}
+					else if (typeName.Length > 0)
 					{
 						added.Add(go.AddComponent(FindType(typeName)));
 					}
 				}
 				foreach (var c in added.ToArray())
 				{
-					Wire(c, 2, added);
+					Wire(c, 2, added, inactive);
 				}
 			}
 			finally
@@ -332,7 +348,7 @@ namespace UnityEngine
 			throw new UnityException("unknown component type " + typeName);
 		}
 
-		private static void Wire(Component c, int depth, List<Component> created)
+		private static void Wire(Component c, int depth, List<Component> created, HashSet<string> inactive)
 		{
 			for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
 			{
@@ -350,6 +366,7 @@ namespace UnityEngine
 					}
 					var child = new GameObject(f.Name);
 					child.transform.SetParent(c.transform);
+					child.SetActive(!inactive.Contains(f.Name));
 					if (isObject)
 					{
 						f.SetValue(c, child);
@@ -360,7 +377,7 @@ namespace UnityEngine
 					created.Insert(0, component);
 					if (depth > 0)
 					{
-						Wire(component, depth - 1, created);
+						Wire(component, depth - 1, created, inactive);
 					}
 				}
 			}
