@@ -22,19 +22,20 @@ public class BattleAITests
 	{
 		public static int Runs;
 		public int Weight;
+		public bool Fails;
 
 		public override TaskStatus OnUpdate()
 		{
 			Runs += Weight;
-			return TaskStatus.Success;
+			return Fails ? TaskStatus.Failure : TaskStatus.Success;
 		}
 	}
 
-	// Each test: a battle of group 1 (ours) against group 2 on a 10 x 10 field.
+	// Each test: a battle of group 1 (ours) against group 2 on a field 20 wide (x) and 10 deep (z).
 	public BattleAITests()
 	{
 		Engine.Reset();
-		BattleCondition.Start(1, 2, 10, 10);
+		BattleCondition.Start(1, 2, 20, 10);
 		Probe.Runs = 0;
 	}
 
@@ -83,15 +84,18 @@ public class BattleAITests
 		Assert.Equal(success ? TaskStatus.Success : TaskStatus.Failure, Tick(Unit(model ?? Model(), task)));
 	}
 
+	// After the two children, a failing one ends the sequence before a child weighing 100.
 	static void Runs(int runs, AoESwitch task, BattleBasicModel model = null)
 	{
-		Tick(Unit(model ?? Model(), Kids(task)));
+		Kids(task).children.Add(new Probe { Fails = true });
+		task.children.Add(new Probe { Weight = 100 });
+		Tick(Unit(model ?? Model(), task));
 		Assert.Equal(runs, Probe.Runs);
 	}
 
 	static BattleBasicModel Model(int damage = 0)
 	{
-		var model = new BattleBasicModel(1, 100);
+		var model = new BattleBasicModel(1, 200);
 		model.TakeDamage(damage);
 		return model;
 	}
@@ -117,7 +121,12 @@ public class BattleAITests
 	public void AoEBranchRunsAChildFromVisitTwoAndSwitches()
 	{
 		var model = Model();
-		Unit(model, Kids(Make<AoEBranch>(3))).Group = 7;
+		var ai = Unit(model, Kids(Make<AoEBranch>(3)));
+		ai.Group = 7;
+		// A disabled tree on the same object is not the branch's group.
+		var disabled = ai.gameObject.AddComponent<Behavior>();
+		disabled.Group = 8;
+		disabled.enabled = false;
 		Engine.Run(2 * Engine.FrameStep);
 		Assert.Equal(1, Probe.Runs);
 		AoEBranchManager.GetBranch(model, 7, 3).SwitchBranch();
@@ -189,6 +198,7 @@ public class BattleAITests
 	public void CheckDamageConditionHeroComparesTargetDamage(A action, int damage, bool success)
 	{
 		Condition(true, 1, 0, action, 9);
+		Hero(1, 9);
 		Hero(2, 9).TakeDamage(damage);
 		Check(success, Make<CheckDamageConditionHero>(D.NumberType.max, 5f, C.greater_or_equal, 0.25f));
 	}
@@ -215,14 +225,14 @@ public class BattleAITests
 		var eyesight = BattleEyeSightModel.Instance;
 		for (int i = 0; i < cells; i++)
 		{
-			eyesight.Open(1, new Vector3(i % 10 + 0.5f, 0f, i / 10));
+			eyesight.Open(1, new Vector3(i % 20 + 0.5f, 0f, i / 20));
 		}
 		// Neither a cell opened again, nor one outside the field, nor the other group's counts.
 		eyesight.Open(1, new Vector3(0.9f, 5f, 0.1f));
-		eyesight.Open(1, new Vector3(10f, 0f, 3f));
+		eyesight.Open(1, new Vector3(20f, 0f, 3f));
 		eyesight.Open(1, new Vector3(-0.5f, 0f, 3f));
 		eyesight.Open(2, new Vector3(9f, 0f, 9f));
-		Check(success, Make<CheckEyesightOpenPercentage>(C.greater_or_equal, 0.3f));
+		Check(success, Make<CheckEyesightOpenPercentage>(C.greater_or_equal, 0.15f));
 	}
 
 	[Theory]
@@ -236,15 +246,16 @@ public class BattleAITests
 	}
 
 	[Theory]
-	[InlineData(75, true)]
-	[InlineData(74, false)]
+	[InlineData(150, true)]
+	[InlineData(149, false)]
 	public void CheckHPComparesTheHPShare(int damage, bool success)
 	{
 		Check(success, Make<CheckHP>(C.less_or_equal, 0.25f), Model(damage));
 	}
 
+	// It overrides CanExecute, so a failed child does not end it.
 	[Theory]
-	[InlineData(5, 11)]
+	[InlineData(5, 111)]
 	[InlineData(6, 0)]
 	public void SwitchConditionActionRunsForTheCurrentAction(int actionId, int runs)
 	{
@@ -253,8 +264,8 @@ public class BattleAITests
 	}
 
 	[Theory]
-	[InlineData(0, 11)]
-	[InlineData(60, 0)]
+	[InlineData(98, 11)]
+	[InlineData(100, 0)]
 	public void SwitchHPRunsWhileHPMeetsComparison(int damage, int runs)
 	{
 		Runs(runs, Make<SwitchHP>(C.greater, 50f), Model(damage));
