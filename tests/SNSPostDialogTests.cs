@@ -7,6 +7,8 @@ using Xunit;
 
 public class SNSPostDialogTests
 {
+	private const string Text = "I am building my civilization. Come and play with me!";
+
 	private static SNSPostDialog Open(bool capture)
 	{
 		Engine.Reset();
@@ -38,7 +40,7 @@ public class SNSPostDialogTests
 		Assert.True(Texture(dialog).enabled);
 		Assert.Equal(Screen.height, Texture(dialog).mainTexture.height);
 		Assert.Null(SNSScreenCapture.ReadImage());
-		Assert.Equal(Model.Instance.D.SnsPostService.GetDefaultText(), dialog.GetComponentInChildren<UILabel>().text);
+		Assert.Equal(Text, dialog.GetComponentInChildren<UILabel>().text);
 	}
 
 	[Theory]
@@ -52,6 +54,7 @@ public class SNSPostDialogTests
 		dialog.GetType().GetMethod(button).Invoke(dialog, null);
 		var post = ShareSheet.Posts.Single();
 		Assert.Equal(sns.ToString(), post.Service);
+		Assert.Equal(Text, post.Text);
 		var image = new Texture2D(1, 1);
 		Assert.True(image.LoadImage(post.Image));
 		Assert.Equal(Screen.width, image.width);
