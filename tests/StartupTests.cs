@@ -4,8 +4,16 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class StartupTests
+public class StartupTests : IDisposable
 {
+	public void Dispose()
+	{
+		Platform.Android = false;
+		Platform.UsbDebuggable = false;
+		Platform.DiskFreeSpace = null;
+		Application.isQuitRequested = false;
+	}
+
 	private static UISceneManager Manager { get { return UISceneManager.Instance; } }
 	private static UISceneNode Top { get { return Manager.Top; } }
 
@@ -68,6 +76,29 @@ public class StartupTests
 		Download();
 		Assert.Equal(scene, Game.Instance.Scene);
 		Assert.Equal(scene == SceneName.Home ? 0 : 2, Manager.Screens.Count);
+	}
+
+	[Fact]
+	public void TitleShowsItsLabelsAndBgmAndQuitsOnAndroidsBackKey()
+	{
+		Boot();
+		Assert.Equal(new[] { "(C) The game's makers. All rights reserved.", "Clear cache", "Play_BGM_TITLE" }, new[] { Label(Top, "copyRight"), Label(Top, "cacheClear"), Jackpot.Wwise.Sound.Instance.PlayingBGM });
+		Top.OnBackKey();
+		Assert.False(Application.isQuitRequested);
+		Platform.Android = true;
+		Top.OnBackKey();
+		Assert.True(Application.isQuitRequested);
+	}
+
+	[Fact]
+	public void UsbDebuggingShowsADialogWhoseCloseQuits()
+	{
+		Platform.UsbDebuggable = true;
+		Boot();
+		Assert.Equal(new[] { "Please turn off USB debugging to play. The game will close.", "Close" }, new[] { Label(Top, "message"), Label(Top, "button0") });
+		Assert.False(Application.isQuitRequested);
+		Click("OnClickButton", 0);
+		Assert.True(Application.isQuitRequested);
 	}
 
 	[Fact]
