@@ -102,6 +102,19 @@ public class StartupTests : IDisposable
 	}
 
 	[Fact]
+	public void TooLittleSpaceAsksForTheShortfallAndReboots()
+	{
+		// 2 MB free against the 4.5 MB of the five bundles not cached.
+		Boot("", "ui-common.unity3d");
+		Platform.DiskFreeSpace = 2048;
+		Click("OnClickScreen");
+		Assert.Equal("Not enough free space. Please free 3 MB and try again.", Label(Top, "message"));
+		var game = Game.Instance;
+		Click("OnClickButton", 0);
+		Assert.NotSame(game, Game.Instance);
+	}
+
+	[Fact]
 	public void CacheClearAsksThenClearsAndReboots()
 	{
 		Boot("MasterVersion=1", "ui-common.unity3d");
