@@ -60,8 +60,25 @@ public class StartupTests : IDisposable
 		Boot();
 		Assert.Equal("Title", Top.Name);
 		Download();
-		Assert.IsType<TermsCtrl>(Top);
-		Assert.True(Top.GetComponentsInChildren<UILabel>().Length > 1);
+		var terms = Assert.IsType<TermsCtrl>(Top);
+		var dictionary = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "dictionary.tsv"));
+		string[] tabs = { "OnTermsClicked", "OnPrivacyClicked", "OnTrade1Clicked", "OnTrade2Clicked" };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			Click(tabs[i]);
+			var cells = terms.GetComponentInChildren<UIJITContent>().GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+			Assert.True(cells.Length > 1 && cells.All(c => c.Length <= 1000));
+			var text = dictionary.Single(l => l.StartsWith("TERMS_OF_USE_MAIN_TAB_" + (i + 1) + "_DES_GP\t")).Split('\t')[1];
+			Assert.Equal(text.Replace("\\n", "\n"), string.Join("\n", cells));
+		}
+		// Disagree and the back key ask for agreement and stay on the terms.
+		foreach (Action refuse in new Action[] { () => Click("OnDisagreeClicked"), () => terms.OnBackKey() })
+		{
+			refuse();
+			Assert.Equal("You need to agree to the terms of use to play.", Label(Top, "message"));
+			Click("OnClickButton", 0);
+			Assert.Same(terms, Top);
+		}
 		Click("OnAgreeClicked");
 		Assert.Equal(SceneName.Battle, Game.Instance.Scene);
 		Assert.Equal(TutorialModel.ProgressEnum.BattleTutorial, Model.Instance.TutorialModel.Progress);
