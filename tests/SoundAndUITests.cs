@@ -104,15 +104,17 @@ public class SoundAndUITests
 		Assert.Equal(300f, listener.position.y);
 	}
 
+	// With time 0, the end comes at the first frame after the delay.
 	[Theory]
-	[InlineData(false, iTween.EaseType.easeInQuad, 0.875f)]
-	[InlineData(true, iTween.EaseType.easeOutQuad, 1.625f)]
-	public void TweenScaleJumpsToStartThenEasesToEndAfterDelay(bool uniform, iTween.EaseType ease, float middle)
+	[InlineData(false, iTween.EaseType.easeInQuad, 1f, 0.5f, 0.875f)]
+	[InlineData(true, iTween.EaseType.easeOutQuad, 1f, 0.5f, 1.625f)]
+	[InlineData(true, iTween.EaseType.linear, 0f, 0.75f, 2f)]
+	public void TweenScaleJumpsToStartThenEasesToEndAfterDelay(bool uniform, iTween.EaseType ease, float time, float delay, float middle)
 	{
 		// The unnamed overloads pass through the named ones.
 		var p = new GameObject("button").AddComponent<Probe>();
-		if (uniform) p.TweenScale(0.5f, 2f, 1f, 0.5f, "Done", p.gameObject, ease);
-		else p.TweenScale(Vector3.one * 0.5f, Vector3.one * 2f, 1f, 0.5f, "Done", p.gameObject, ease);
+		if (uniform) p.TweenScale(0.5f, 2f, time, delay, "Done", p.gameObject, ease);
+		else p.TweenScale(Vector3.one * 0.5f, Vector3.one * 2f, time, delay, "Done", p.gameObject, ease);
 		foreach (var scale in new[] { 0.5f, 0.5f, middle, 2f })
 		{
 			Assert.Equal(Vector3.one * scale, p.transform.localScale);

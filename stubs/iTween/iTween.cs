@@ -27,12 +27,12 @@ public class iTween : MonoBehaviour
 	void Update()
 	{
 		float time = (float)args["time"];
-		float t = time > 0f ? (Time.time - start) / time : 1f;
-		if (t < 0f)
+		float elapsed = Time.time - start;
+		if (elapsed < 0f)
 		{
 			return;
 		}
-		t = Mathf.Clamp01(t);
+		float t = time > 0f ? Mathf.Clamp01(elapsed / time) : 1f;
 		var type = (EaseType)args["easetype"];
 		float eased = type == EaseType.easeInQuad ? t * t : type == EaseType.easeOutQuad ? t * (2f - t) : t;
 		transform.localScale = from + ((Vector3)args["scale"] - from) * eased;
