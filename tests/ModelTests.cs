@@ -99,6 +99,8 @@ public class ModelTests
 		File.Delete(LoadDB.FilePath);
 		Assert.True(fetched());
 		Assert.Equal(new[] { "Greece", "Egypt", "Rome", "China" }, Model.Instance.PreDataModel.GetInitCivilizationList(true).Select(c => c.CivilizationMaster.Name));
+		// Each shipped technology is the first and only level of its line.
+		Assert.All(new[] { 1, 2, 3, 4 }, id => Assert.Same(G.technologyMRepos.GetTechnologyMaster(id), G.technologyMRepos.GetTechnologyMaster(id).TechnologyListLVDown().Single()));
 	}
 
 	[Theory]
