@@ -4,8 +4,17 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class StartupTests
+public class StartupTests : IDisposable
 {
+	public void Dispose()
+	{
+		Platform.Android = false;
+		Platform.Emulator = false;
+		Platform.UsbDebuggable = false;
+		Platform.DiskFreeSpace = null;
+		Application.isQuitRequested = false;
+	}
+
 	private static UISceneManager Manager { get { return UISceneManager.Instance; } }
 	private static UISceneNode Top { get { return Manager.Top; } }
 
@@ -53,8 +62,25 @@ public class StartupTests
 		Boot();
 		Assert.Equal("Title", Top.Name);
 		Download();
-		Assert.IsType<TermsCtrl>(Top);
-		Assert.True(Top.GetComponentsInChildren<UILabel>().Length > 1);
+		var terms = Assert.IsType<TermsCtrl>(Top);
+		var dictionary = File.ReadAllLines(Path.Combine(AppContext.BaseDirectory, "Resources", "dictionary.tsv"));
+		string[] tabs = { "OnTermsClicked", "OnPrivacyClicked", "OnTrade1Clicked", "OnTrade2Clicked" };
+		for (int i = 0; i < tabs.Length; i++)
+		{
+			Click(tabs[i]);
+			var cells = terms.GetComponentInChildren<UIJITContent>().GetComponentsInChildren<UILabel>().Select(l => l.text).ToArray();
+			Assert.True(cells.Length > 1 && cells.All(c => c.Length <= 1000));
+			var text = dictionary.Single(l => l.StartsWith("TERMS_OF_USE_MAIN_TAB_" + (i + 1) + "_DES_GP\t")).Split('\t')[1];
+			Assert.Equal(text.Replace("\\n", "\n"), string.Join("\n", cells));
+		}
+		// Disagree and the back key ask for agreement and stay on the terms.
+		foreach (Action refuse in new Action[] { () => Click("OnDisagreeClicked"), () => terms.OnBackKey() })
+		{
+			refuse();
+			Assert.Equal("You need to agree to the terms of use to play.", Label(Top, "message"));
+			Click("OnClickButton", 0);
+			Assert.Same(terms, Top);
+		}
 		Click("OnAgreeClicked");
 		Assert.Equal(SceneName.Battle, Game.Instance.Scene);
 		Assert.Equal(TutorialModel.ProgressEnum.BattleTutorial, Model.Instance.TutorialModel.Progress);
@@ -80,24 +106,6 @@ public class StartupTests
 		Assert.IsType<TermsCtrl>(Top);
 	}
 
-	[Fact]
-	public void AnEmulatorGetsADialogWhoseCloseQuits()
-	{
-		Platform.Emulator = true;
-		try
-		{
-			Boot();
-		}
-		finally
-		{
-			Platform.Emulator = false;
-		}
-		Assert.Equal(Daughters.DMUtility.GetDicMappedString("ERROR_DIALOG_EMULATOR_ENV"), Label(Top, "message"));
-		Click("OnClickButton", 0);
-		Assert.True(Application.isQuitRequested);
-		Application.isQuitRequested = false;
-	}
-
 	[Theory]
 	[InlineData("en", false)]
 	[InlineData("zht", true)]
@@ -121,6 +129,45 @@ public class StartupTests
 		Top.OnBackKey();
 		Assert.Equal("Title", Top.Name);
 		Assert.Equal(0, QualitySettings.GetQualityLevel());
+	}
+
+	[Fact]
+	public void TitleShowsItsLabelsAndBgmAndQuitsOnAndroidsBackKey()
+	{
+		Boot();
+		Assert.Equal(new[] { "(C) The game's makers. All rights reserved.", "Clear cache", "Play_BGM_TITLE" }, new[] { Label(Top, "copyRight"), Label(Top, "cacheClear"), Jackpot.Wwise.Sound.Instance.PlayingBGM });
+		Top.OnBackKey();
+		Assert.False(Application.isQuitRequested);
+		Platform.Android = true;
+		Top.OnBackKey();
+		Assert.True(Application.isQuitRequested);
+	}
+
+	[Theory]
+	[InlineData(true, "The game cannot run on an emulator.")]
+	[InlineData(false, "Please turn off USB debugging to play. The game will close.")]
+	public void AnEmulatorOrUsbDebuggingShowsADialogWhoseCloseQuits(bool emulator, string text)
+	{
+		Platform.Emulator = emulator;
+		Platform.UsbDebuggable = !emulator;
+		Boot();
+		Assert.Equal(new[] { text, "Close" }, new[] { Label(Top, "message"), Label(Top, "button0") });
+		Assert.False(Application.isQuitRequested);
+		Click("OnClickButton", 0);
+		Assert.True(Application.isQuitRequested);
+	}
+
+	[Fact]
+	public void TooLittleSpaceAsksForTheShortfallAndReboots()
+	{
+		// 2 MB free against the 4.5 MB of the five bundles not cached.
+		Boot("", "ui-common.unity3d");
+		Platform.DiskFreeSpace = 2048;
+		Click("OnClickScreen");
+		Assert.Equal("Not enough free space. Please free 3 MB and try again.", Label(Top, "message"));
+		var game = Game.Instance;
+		Click("OnClickButton", 0);
+		Assert.NotSame(game, Game.Instance);
 	}
 
 	[Fact]
