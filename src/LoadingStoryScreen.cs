@@ -237,9 +237,8 @@ public class LoadingStoryScreen : UISceneNode
 		
 		if(IsInitialized && isDownloading)
 		{
-			// Read only while downloading, after at least one progress callback; if totalBytes
-			// were 0 this would give NaN.
-			float progress = (float)currentBytes / (float)totalBytes;
+			// Until the first progress callback totalBytes is 0, and the bar stays at 0.
+			float progress = totalBytes > 0 ? (float)currentBytes / (float)totalBytes : 0f;
 			ProgressMain = progress;
 			labelStatus.text = string.Format(downloadText, currentFileNum, totalFileNum);
 			speedLabel.text = Utility.ReadableSuffixes(speed, false);

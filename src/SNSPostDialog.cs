@@ -51,6 +51,7 @@ public class SNSPostDialog : UISceneNode {
 	protected override void OnHidden ()
 	{
 		base.OnHidden ();
+		Destroy (tex.mainTexture);
 		tex.mainTexture = null;
 	}
 

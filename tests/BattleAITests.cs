@@ -118,7 +118,7 @@ public class BattleAITests
 	}
 
 	[Fact]
-	public void AoEBranchRunsAChildFromVisitTwoAndSwitches()
+	public void AoEBranchRunsTheLeftChildFromTheFirstVisitAndSwitches()
 	{
 		var model = Model();
 		var ai = Unit(model, Kids(Make<AoEBranch>(3)));
@@ -127,7 +127,7 @@ public class BattleAITests
 		var disabled = ai.gameObject.AddComponent<Behavior>();
 		disabled.Group = 8;
 		disabled.enabled = false;
-		Engine.Run(2 * Engine.FrameStep);
+		Engine.Frame();
 		Assert.Equal(1, Probe.Runs);
 		AoEBranchManager.GetBranch(model, 7, 3).SwitchBranch();
 		Engine.Frame();

@@ -41,6 +41,10 @@ public class SNSPostDialogTests
 		Assert.Equal(Screen.height, Texture(dialog).mainTexture.height);
 		Assert.Null(SNSScreenCapture.ReadImage());
 		Assert.Equal(Text, dialog.GetComponentInChildren<UILabel>().text);
+		// Closing the dialog frees the screenshot's texture.
+		var shown = Texture(dialog).mainTexture;
+		dialog.OnBackKey();
+		Assert.True(shown == null);
 	}
 
 	[Theory]

@@ -27,7 +27,10 @@ namespace UnityEngine
 			if (component != null)
 			{
 				component.gameObject.RemoveComponent(component);
+				return;
 			}
+			// An asset, such as a texture: its memory is freed.
+			obj.destroyed = true;
 		}
 
 		public static void DontDestroyOnLoad(Object obj)

@@ -24,7 +24,7 @@ namespace BehaviorDesigner.AoE
 		private int branchNo = 0;
 
 		private int currentChildIndex = 0;
-		private bool canExecution = false;
+		private bool canExecution = true;
 
 		private Behavior[] behavior = null;
 
