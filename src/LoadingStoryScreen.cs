@@ -238,7 +238,7 @@ public class LoadingStoryScreen : UISceneNode
 		if(IsInitialized && isDownloading)
 		{
 			// Until the first progress callback totalBytes is 0, and the bar stays at 0.
-			float progress = totalBytes > 0 ? (float)currentBytes / (float)totalBytes : 0f;
+			float progress = totalBytes > 0 ? (float)currentBytes / totalBytes : 0f;
 			ProgressMain = progress;
 			labelStatus.text = string.Format(downloadText, currentFileNum, totalFileNum);
 			speedLabel.text = Utility.ReadableSuffixes(speed, false);

@@ -29,7 +29,7 @@ public class SNSPostDialog : UISceneNode {
 
 		// Matches the texture width to the screen aspect ratio. For example, a height of 400 on a
 		// 1920x1080 screen gives a width of 711.
-		tex.width = (int)((float)tex.height * (float)Screen.width / Screen.height);
+		tex.width = (int)((float)tex.height * Screen.width / Screen.height);
 	}
 
 	protected override void OnShowing () {

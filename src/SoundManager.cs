@@ -414,8 +414,8 @@ public class SoundManager : MonoBehaviour
 				public void SetTownSoundLevel (bool isOn)
 				{
 						// On maps to 100 and off maps to 0.
-						int levelValue = (isOn) ? 100 : 0;
-						AKRESULT res = AkSoundEngine.SetRTPCValue("SET_TOWNSOUND_VEL", (float)levelValue);
+						float levelValue = isOn ? MaxVolume : MinVolume;
+						AkSoundEngine.SetRTPCValue("SET_TOWNSOUND_VEL", levelValue);
 				}
 
         /// <summary>

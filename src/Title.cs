@@ -158,7 +158,7 @@ public class Title : UISceneNode
                 if (downloads.Count > 0) {
                         long size = 0;
                         foreach (var name in downloads) {
-                                size += (long)ResourceManager.SizeProviderFunc(name);
+                                size += ResourceManager.SizeProviderFunc(name);
                         }
 
                         // The free space reading is multiplied by 1024 so it can be compared with

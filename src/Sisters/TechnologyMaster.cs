@@ -368,7 +368,7 @@ namespace Sisters
 
 						if (bl != null)
 						{
-							return (double)bl.building_level_limit;
+							return bl.building_level_limit;
 						}
 
 						return 1d;
@@ -629,7 +629,7 @@ namespace Sisters
 
 
 				// Zero means no flags are set; it becomes AVAILABLE at the end.
-				var status = (TechnologyUnlockStatus)0;
+				TechnologyUnlockStatus status = 0;
 
 				// 開放されたことのある技術なら文明や時代は問わない
 				if (!this.IsEverUnlocked)
@@ -671,7 +671,7 @@ namespace Sisters
 					status |= TechnologyUnlockStatus.CIVILIZATION_POINT_SHORTAGE;
 				}
 
-				if ((int)status == 0)
+				if (status == 0)
 				{
 					return TechnologyUnlockStatus.AVAILABLE;
 				}

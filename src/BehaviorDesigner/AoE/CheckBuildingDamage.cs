@@ -108,7 +108,7 @@ namespace BehaviorDesigner.AoE
 
                 // This is damage as a fraction of max HP, so percent is on a 0–1 scale: 250 damage
                 // on 1000 max HP gives 0.25.
-                damagePercent = (float)damage / (float)maxHP;
+                damagePercent = (float)damage / maxHP;
 
                 // The task succeeds as soon as any one matching building meets the comparison;
                 // later buildings are not checked.

@@ -108,7 +108,7 @@ namespace BehaviorDesigner.AoE
 
             // Damage is measured as a 0–1 fraction of max HP, for example 300 damage on 1200 max
             // HP gives 0.25, so percent must use the same scale.
-            float damagePercent = (float)damage / (float)maxHP;
+            float damagePercent = (float)damage / maxHP;
 
             if (BattleAIUtility.Compare(damagePercent, this.percent, this.compareType))
             {

@@ -55,7 +55,7 @@ namespace BehaviorDesigner.AoE
             var maxHp = garrison.ParameterModel.MaxHP;
             // The remaining HP fraction is on a 0–1 scale, for example 400 of 1000 gives 0.4. If
             // MaxHP is 0 the float division yields NaN or infinity rather than throwing.
-            var currentPercent = (float)currentHp / (float)maxHp;
+            var currentPercent = (float)currentHp / maxHp;
 
             //残り体力割合が判定を満たせばSuccess, そうでなければ失敗を返す
             if (BattleAIUtility.Compare(currentPercent, this.percent, this.compareType))

@@ -41,7 +41,7 @@ namespace BehaviorDesigner.AoE
             int maxHP = this.model.ParameterModel.MaxHP;
             // Remaining HP fraction on a 0–1 scale: 30 of 120 gives 0.25. The percent field must
             // be entered as a fraction, not 0–100.
-            float currentPercent = (float)HP / (float)maxHP;
+            float currentPercent = (float)HP / maxHP;
 
             // Inspectorで受け取った比較タイプで比較
             if( BattleAIUtility.Compare(currentPercent, this.percent, this.compareType) )

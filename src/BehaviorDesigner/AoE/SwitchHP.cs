@@ -22,7 +22,7 @@ namespace BehaviorDesigner.AoE
 		protected override bool CheckExecute()
 		{
 			// 比較条件
-			float target = (float)ExecutorModel.HPPercent;
+			float target = ExecutorModel.HPPercent;
 			// HPPercent is converted to float and compared with percent, so percent must use the
 			// same scale as HPPercent.
 			bool isOK = BattleAIUtility.Compare(target, percent, compareType);

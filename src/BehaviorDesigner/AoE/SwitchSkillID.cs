@@ -26,10 +26,10 @@ namespace BehaviorDesigner.AoE
         public override void OnAwake()
         {
             base.OnAwake();
-            // Unlike SwitchSoldierCategory, this casts directly. A non-hero executor leaves
+            // Unlike SwitchSoldierCategory, this reads HeroParam at once. A non-hero executor leaves
             // heroModel null, and reading HeroParam then throws in OnAwake.
             var heroModel = ExecutorModel as BattleHeroModel;
-            heroParam = (heroModel as BattleHeroModel).HeroParam;
+            heroParam = heroModel.HeroParam;
         }
 
         protected override bool CheckExecute()
