@@ -90,16 +90,15 @@ public class LoadingStoryScreen : UISceneNode
 					// frame. Once currentBytes reaches totalBytes, isDownloading turns off and
 					// isMoving turns on exactly once, which triggers the completion or failure
 					// branch.
-					ResourceManager.DownloadAssetBundles(fileList, (speed, currentBytes, totalBytes, currentFileNum, FailedFileNum) =>
+					ResourceManager.DownloadAssetBundles(fileList, (speed, currentBytes, totalBytes, currentFileNum, failedFileNum) =>
 					{
 						ui.speed = speed;
 						ui.currentBytes = currentBytes;
 						ui.totalBytes = totalBytes;
 						ui.currentFileNum = currentFileNum;
-						ui.failedFileNum = FailedFileNum;
-						ui.isDownloading = !(currentBytes == totalBytes);
+						ui.failedFileNum = failedFileNum;
+						ui.isDownloading = currentBytes != totalBytes;
 						ui.isMoving = currentBytes == totalBytes;
-						return;
 					});
 				});
 		};
@@ -259,7 +258,6 @@ public class LoadingStoryScreen : UISceneNode
 				i =>
 				{
 					UISceneManager.Instance.RemoveUntilRoot(whistle: false, whistleMain: false);
-					return;
 				}, true);
 			return;
 		}

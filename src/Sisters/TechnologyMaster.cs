@@ -774,7 +774,7 @@ namespace Sisters
 			{
 				return null;
 			}
-			// l, m and m are not null-checked here, unlike in GetTechnologyGridGraphics.
+			// l, m and g are not null-checked here, unlike in GetTechnologyGridGraphics.
 			BattleBuildingLevelMaster l = G.unitMRepos.GetBattleBuildingLevelMaster(this.technology_m_id);
 
 			BattleBuildingMaster m = G.unitMRepos.GetBattleBuildingMaster(l.battle_building_m_id);
@@ -818,16 +818,14 @@ namespace Sisters
 			TechnologyTileMeshMaster t = G.technologyMRepos.GetTechnologyTileMeshMasterByTechnologyId(this.TechnologyId);
 			int x = t.x;
 			int y = t.y;
-			TechnologyTileMeshMaster m = null;
-			ITechnology r = null;
 			// m is used without a null check, so every y from 1 upward must have a tile row.
 			while((y -= 1) > 0) {
-				m = G.technologyMRepos.GetTechnologyTileMeshMasterByXY(t.category_id, x, y);
+				TechnologyTileMeshMaster m = G.technologyMRepos.GetTechnologyTileMeshMasterByXY(t.category_id, x, y);
 				if(m.technology_m_id.HasValue){
 					return G.city.TechnologyTree.GetTechnology(m.technology_m_id.Value);
 				}
 			}
-			return r;
+			return null;
 		}
 
 		/// <summary>

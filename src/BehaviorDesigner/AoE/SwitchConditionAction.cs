@@ -27,8 +27,7 @@ namespace BehaviorDesigner.AoE
         {
             // Compared against the global current AI action id on every call, so the subtree is
             // entered only while that action is active.
-            var isCurrentAction = actionId == BattleWinLoseConditionModel.GetCurrentAiActionId();
-            return isCurrentAction;
+            return actionId == BattleWinLoseConditionModel.GetCurrentAiActionId();
         }
     }
 }

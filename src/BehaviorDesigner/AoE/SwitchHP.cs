@@ -25,8 +25,7 @@ namespace BehaviorDesigner.AoE
 			float target = ExecutorModel.HPPercent;
 			// HPPercent is converted to float and compared with percent, so percent must use the
 			// same scale as HPPercent.
-			bool isOK = BattleAIUtility.Compare(target, percent, compareType);
-			return isOK;
+			return BattleAIUtility.Compare(target, percent, compareType);
 		}
 	}
 }

@@ -24,8 +24,7 @@ namespace BehaviorDesigner.AoE
         {
             // The result is read from the executor's current signal state at each check, not
             // latched.
-            var isExec = ExecutorModel.IsOnSignal(targetSignal);
-            return isExec;
+            return ExecutorModel.IsOnSignal(targetSignal);
         }
     }
 }

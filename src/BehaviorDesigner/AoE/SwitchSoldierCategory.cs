@@ -43,8 +43,7 @@ namespace BehaviorDesigner.AoE
             }
 
             SoldierCategory current = this.heroModel.HeroParam.SoldierCategory;
-            bool isExec = current == this.targetSoldierCategory;
-            return isExec;
+            return current == this.targetSoldierCategory;
         }
     }
 }

@@ -34,8 +34,7 @@ namespace BehaviorDesigner.AoE
         protected override bool CheckExecute()
         {
             SoldierType current = heroModel.HeroParam.SoldierType;
-            bool isExec = current == targetSoldierType;
-            return isExec;
+            return current == targetSoldierType;
         }
     }
 }
