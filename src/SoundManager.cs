@@ -401,7 +401,7 @@ public class SoundManager : MonoBehaviour
                         level = MaxVolume;
 
                 } else if (distance >= maxDistance) {
-                        level = 0f;
+                        level = MinVolume;
 
                 } else {
                         step = (distance - minDistance) / maxRangeDis;

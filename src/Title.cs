@@ -348,7 +348,7 @@ internal class EnterHomeSceneCommand : ILoadingIndicatorCommand
                 // The tutorial progress update and the technology unlock run before the restore
                 // check, so home opens with their state already applied.
                 Model.Instance.TutorialModel.UpdateProgress();
-                Model.Instance.D.City.TechnologyTree.AutoUnlockTechnoloiesByAge();
+                Model.Instance.D.City.TechnologyTree.AutoUnlockTechnologiesByAge();
 
                 Model.Instance.D.BattleService.CallRestoreBattle((bool isRestart) =>{
                         callback(isRestart);

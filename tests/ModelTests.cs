@@ -115,7 +115,7 @@ public class ModelTests
 		bool? interrupted = null;
 		Model.Instance.Login(() => loggedIn = true, true);
 		Model.Instance.D.BattleService.CallRestoreBattle(r => interrupted = r);
-		Model.Instance.D.City.TechnologyTree.AutoUnlockTechnoloiesByAge();
+		Model.Instance.D.City.TechnologyTree.AutoUnlockTechnologiesByAge();
 		Assert.True(loggedIn);
 		Assert.Equal(civilization, G.playerCivilization.CurrentCivilization.CivilizationMaster.Name);
 		Assert.Equal(points, G.technologyTree.CivilizationPoint);

@@ -162,7 +162,7 @@ INSERT INTO world_map_campaign_scenario_m VALUES (5);";
 	public void AutoUnlockByAge()
 	{
 		Load();
-		G.city.TechnologyTree.AutoUnlockTechnoloiesByAge();
+		G.city.TechnologyTree.AutoUnlockTechnologiesByAge();
 		Assert.Equal(new[] { 2 }, G.technologyTree.UnlockedTechnologies);
 		var c = (UnlockTechnologyCommand)G.commandQueue.Commands.Single();
 		Assert.Equal(new object[] { 2, 0, null }, new object[] { c.TechnologyId, c.Cost, c.Change });

@@ -24,7 +24,7 @@ namespace Sisters
 		public readonly bool age_unlock;
 		public readonly int civilization_point_to_unlock;
 		public readonly string description;
-		private ITechnology prevLevelTechnolgoy = null;
+		private ITechnology prevLevelTechnology = null;
 
 		public TechnologyMaster(int technology_m_id, bool common_bundle, string graphic, int level, string name, TechnologyCategory target_category, int age, bool age_unlock, int civilization_point_to_unlock, string description)
 		{
@@ -802,10 +802,10 @@ namespace Sisters
 			get{
 				// A null result is also stored as null, so the lookup repeats on every call when
 				// there is no lower level.
-				if(prevLevelTechnolgoy == null){
-					prevLevelTechnolgoy = FindPrevLevelTechnology();
+				if(prevLevelTechnology == null){
+					prevLevelTechnology = FindPrevLevelTechnology();
 				}
-				return prevLevelTechnolgoy;
+				return prevLevelTechnology;
 			}
 		}
 

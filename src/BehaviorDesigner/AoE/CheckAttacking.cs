@@ -35,10 +35,10 @@ namespace BehaviorDesigner.AoE
             float splitTime = BattleTimer.elapsedTime - sec;
             splitTime = Mathf.Max(0, splitTime);
 
-            float lastAttacingtime = basicModel.LastAttackElapsedTime;
+            float lastAttackingTime = basicModel.LastAttackElapsedTime;
 
             //n秒以内で攻撃行動があったかどうかを判定する
-            if (splitTime < lastAttacingtime)
+            if (splitTime < lastAttackingTime)
             {
                 return TaskStatus.Success;
             }

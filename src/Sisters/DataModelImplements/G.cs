@@ -58,7 +58,7 @@ namespace Sisters.DataModelImplements
 			this.EverUnlockedTechnologies.Add(id);
 		}
 
-		public void AutoUnlockTechnoloiesByAge()
+		public void AutoUnlockTechnologiesByAge()
 		{
 			foreach (TechnologyMaster t in G.technologyMRepos.GetTechnologyMasters())
 			{
